@@ -95,9 +95,8 @@ namespace Light2D
             // Half the shorter side of the sprite bounds, in local units.
             m_SpriteRadius = Mathf.Min(sprite.bounds.size.x, sprite.bounds.size.y) / 2;
             
-            // sprite.rect is measured in pixels, and here the full shorter side is kept, not half
-            // of it.
-            m_LocalRadius = Mathf.Min(sprite.rect.size.x, sprite.rect.size.y);
+            // Half the shorter side of sprite.rect, which is measured in pixels.
+            m_LocalRadius = Mathf.Min(sprite.rect.size.x, sprite.rect.size.y) / 2;
             
             m_WorldRadius = GetWorldRadius(transform, radius);
         }
