@@ -30,6 +30,6 @@ namespace UnityEngine.Monetization
         public static bool IsReady(string placementId) => isInitialized;
 
         public static PlacementContent GetPlacementContent(string placementId) =>
-            isInitialized ? new ShowAdPlacementContent { placementId = placementId } : null;
+            new ShowAdPlacementContent { placementId = placementId };
     }
 }

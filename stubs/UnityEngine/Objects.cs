@@ -54,6 +54,9 @@ namespace UnityEngine
             return copy;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+
         // Takes effect at the end of the frame.
         public static void Destroy(Object obj) => Engine.doomed.Add(obj);
     }
@@ -278,6 +281,7 @@ namespace UnityEngine
         {
             obj.destroyed = true;
             if (!(obj is GameObject g)) return;
+            foreach (var component in g.components) component.destroyed = true;
             foreach (var child in g.transform.children.ToList()) Remove(child.gameObject);
             g.transform.parent = null;
             objects.Remove(g);
