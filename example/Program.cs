@@ -36,7 +36,7 @@ public static class Program
                 new Touch { position = aimFinger + towards, phase = phase }
             };
             Engine.Frame(FrameTime);
-            if (frame % 60 == 0)
+            if (frame % 60 == 30)
             {
                 Console.WriteLine($"time {manager.time_text.text}   kills {manager.zombies_killed_amount}   shots {manager.shots_fired}");
             }
