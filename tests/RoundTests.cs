@@ -57,6 +57,7 @@ public class RoundTests : SceneTest
     [Fact]
     public void GameOverAsksForAVideoAboutFourTimesInTen()
     {
+        Random.InitState(4);
         Play(1 / 60f);
 
         for (int i = 0; i < 1000; i++) manager.End();
