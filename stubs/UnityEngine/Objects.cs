@@ -105,9 +105,11 @@ namespace UnityEngine
         Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
 
         // Calls the method on every behaviour that has it, private ones too.
-        public void SendMessage(string methodName, SendMessageOptions options)
+        public void SendMessage(string methodName, SendMessageOptions options) => Send(methodName);
+
+        internal void Send(string methodName, params object[] args)
         {
-            foreach (var behaviour in components.OfType<MonoBehaviour>().ToList()) Engine.Call(behaviour, methodName);
+            foreach (var behaviour in components.OfType<MonoBehaviour>().ToList()) Engine.Call(behaviour, methodName, args);
         }
 
         // Copies the object and its children; each new component is left blank, to be filled by Instantiate.
@@ -275,7 +277,7 @@ namespace UnityEngine
             s_Routines.Clear();
         }
 
-        static bool Live(Behaviour b) => b.enabled && b.gameObject.activeInHierarchy;
+        internal static bool Live(Behaviour b) => b.enabled && b.gameObject.activeInHierarchy;
 
         static void Remove(Object obj)
         {

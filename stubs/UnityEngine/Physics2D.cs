@@ -112,21 +112,13 @@ namespace UnityEngine
                     }
                     touching.Add((a, b));
                     // A script may have switched either side off since.
-                    if (s_Contacts.Contains((a, b)) || !Live(a) || !Live(b)) continue;
-                    foreach (var behaviour in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-                    {
-                        Engine.Call(behaviour, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
-                    }
-                    foreach (var behaviour in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-                    {
-                        Engine.Call(behaviour, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
-                    }
+                    if (s_Contacts.Contains((a, b)) || !Engine.Live(a) || !Engine.Live(b)) continue;
+                    a.gameObject.Send("OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
+                    b.gameObject.Send("OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
                 }
             }
             s_Contacts = touching;
         }
-
-        static bool Live(Collider2D c) => c.enabled && c.gameObject.activeInHierarchy;
 
         static List<Collider2D> Colliders(int layerMask) => Engine.objects
             .Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
