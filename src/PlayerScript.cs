@@ -79,7 +79,7 @@ public class PlayerScript : MonoBehaviour {
             weaponIconImage.sprite = weaponIcons3;
             weapon_countdown = 10f;
 
-            yield return new WaitForSeconds(10);
+            while(weapon_countdown > 0f) yield return null;
             weapon_timer.enabled = false;
             weaponIconImage.enabled = false;
             fire_rate = 5f;
@@ -95,7 +95,7 @@ public class PlayerScript : MonoBehaviour {
             weaponIconImage.sprite = weaponIcons;
             weapon_countdown = 10f;
 
-            yield return new WaitForSeconds(10);
+            while(weapon_countdown > 0f) yield return null;
             weapon_timer.enabled = false;
             weaponIconImage.enabled = false;
             fire_rate = 5f;
@@ -112,7 +112,7 @@ public class PlayerScript : MonoBehaviour {
             weaponIconImage.sprite = weaponIcons2;
             weapon_countdown = 10f;
 
-            yield return new WaitForSeconds(10);
+            while(weapon_countdown > 0f) yield return null;
             weapon_timer.enabled = false;
             weaponIconImage.enabled = false;
             fire_rate = 5f;

@@ -81,6 +81,16 @@ public class PlayerTests : SceneTest
         Play(5.1f);
         Assert.Equal(("pistol", 5f), (shooter.weapon_state, shooter.fire_rate));
         Assert.False(shooter.weapon_timer.enabled || shooter.weaponIconImage.enabled);
+
+        // A pickup made while another weapon runs gets its own full ten seconds.
+        Spawn(spawn.shotgun, 0, 0);
+        Play(5);
+        Spawn(spawn.machine_gun, 0, 0);
+        Play(5.1f);
+        Assert.Equal(("machine_gun", 15f), (shooter.weapon_state, shooter.fire_rate));
+        Assert.True(shooter.weapon_timer.enabled);
+        Play(5);
+        Assert.Equal("pistol", shooter.weapon_state);
     }
 
     [Fact]
