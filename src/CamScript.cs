@@ -5,7 +5,7 @@ using UnityEngine;
 public class CamScript : MonoBehaviour {
 
     public GameObject player;
-    Vector3 camPos;
+    Vector3 camPos = new Vector3(0f, 0f, -10f);
     Vector3 camSmooth;
 
     // Use this for initialization

@@ -103,6 +103,9 @@ public class WorldTests : SceneTest
     [Fact]
     public void CameraShakesSidewaysThenEasesBack()
     {
+        Play(0.1f);
+        Assert.Equal(-10f, Camera.main.transform.position.z, 3);
+
         Random.InitState(2);
         Camera.main.GetComponent<CamScript>().StartShake();
         Play(3 / 60f);
