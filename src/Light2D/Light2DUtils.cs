@@ -18,7 +18,7 @@ namespace Light2D
     {
         public float radius
         {
-            set => m_Radius = Light2DAngle.Clamp360(value);
+            set => m_Radius = Mathf.Max(value, 0f);
             
             get => m_Radius;
         }
