@@ -35,8 +35,8 @@ public class JoystickScript : MonoBehaviour {
 
                     if(Input.GetTouch(0).phase == TouchPhase.Moved){
                         delta_touch = Input.GetTouch(0).position;
-                        stick.GetComponent<RectTransform>().anchoredPosition = input_dir;
                         input_dir = (delta_touch - initial_touch).normalized * 32f;
+                        stick.GetComponent<RectTransform>().anchoredPosition = input_dir;
                     }
                 }
             }
@@ -49,8 +49,8 @@ public class JoystickScript : MonoBehaviour {
 
                     if(Input.GetTouch(1).phase == TouchPhase.Moved){
                         delta_touch = Input.GetTouch(1).position;
-                        stick.GetComponent<RectTransform>().anchoredPosition = input_dir;
                         input_dir = (delta_touch - initial_touch).normalized * 32f;
+                        stick.GetComponent<RectTransform>().anchoredPosition = input_dir;
                     }
                 }
             }
@@ -66,8 +66,8 @@ public class JoystickScript : MonoBehaviour {
 
                     if(Input.GetTouch(0).phase == TouchPhase.Moved){
                         delta_touch = Input.GetTouch(0).position;
-                        stick.GetComponent<RectTransform>().anchoredPosition = input_dir;
                         input_dir = (delta_touch - initial_touch).normalized * 32f;
+                        stick.GetComponent<RectTransform>().anchoredPosition = input_dir;
                     }
                 }
             }
@@ -81,8 +81,8 @@ public class JoystickScript : MonoBehaviour {
 
                     if(Input.GetTouch(1).phase == TouchPhase.Moved){
                         delta_touch = Input.GetTouch(1).position;
-                        stick.GetComponent<RectTransform>().anchoredPosition = input_dir;
                         input_dir = (delta_touch - initial_touch).normalized * 32f;
+                        stick.GetComponent<RectTransform>().anchoredPosition = input_dir;
                     }
                 }
             }
