@@ -22,6 +22,7 @@ public class ZombieScript : MonoBehaviour
     public AudioClip[] sounds;
 
     public bool isBrute;
+    bool dead;
     
     void Start()
     {
@@ -34,8 +35,9 @@ public class ZombieScript : MonoBehaviour
     void OnCollisionEnter2D(Collision2D collision)
     {
         //если ударили зомби
-        if(collision.gameObject.tag =="bad")
+        if(collision.gameObject.tag =="bad" && !dead)
         {
+            dead = true;
             var z = Instantiate(zombie_blood, transform.position, transform.rotation);
             // Parenting the blood under the player's container keeps it with the other level
             // objects after this zombie is destroyed.
@@ -55,6 +57,8 @@ public class ZombieScript : MonoBehaviour
     }
     private void Shot()
     {
+        if (dead) return;
+        dead = true;
         var z = Instantiate(zombie_blood, transform.position, transform.rotation);
         // The null check only guards the parenting; the blood and the kill count still happen
         // without a player.
