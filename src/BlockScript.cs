@@ -11,7 +11,7 @@ public class BlockScript : MonoBehaviour {
 		try{
             player = GameObject.Find("_player").gameObject;
         }
-        catch(MissingReferenceException e){
+        catch(System.NullReferenceException e){
             Debug.Log(e);
         }
         can_move = true;

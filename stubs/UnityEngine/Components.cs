@@ -21,8 +21,6 @@ namespace UnityEngine
         public RequireComponent(Type type) { this.type = type; }
     }
 
-    public class MissingReferenceException : Exception { }
-
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
