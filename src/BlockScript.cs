@@ -41,7 +41,7 @@ public class BlockScript : MonoBehaviour {
     }
 
     public void Crumble(){
-            GameObject fx = Instantiate(crumbleFX, transform.position, transform.rotation) as GameObject;
+            GameObject fx = Instantiate(crumbleFX, transform.position, transform.rotation);
             ParticleSystem ps = fx.GetComponent<ParticleSystem>();
             ParticleSystem.ShapeModule shape = ps.shape;
             shape.scale = Vector3.Scale(shape.scale, gameObject.transform.localScale);

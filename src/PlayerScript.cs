@@ -41,7 +41,7 @@ public class PlayerScript : MonoBehaviour {
         if(collision.gameObject.tag == "zombie" || collision.gameObject.tag == "bad"){
             Camera.main.GetComponent<ManagerScript>().End();
             GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-            GameObject bl = Instantiate(blood, transform.position, transform.rotation) as GameObject;
+            GameObject bl = Instantiate(blood, transform.position, transform.rotation);
             bl.transform.parent = stuff.transform;
             RefreshWeapon();
             gameObject.SetActive(false);
@@ -124,7 +124,7 @@ public class PlayerScript : MonoBehaviour {
         if(weapon_state == "pistol"){
             shoot_light.SetActive(true);
 
-            GameObject sl = Instantiate(shoot_line, transform.position, transform.rotation) as GameObject;
+            GameObject sl = Instantiate(shoot_line, transform.position, transform.rotation);
             sl.transform.parent = gameObject.transform;
             sl.GetComponent<AudioSource>().pitch = Random.Range(1.1f, 1.35f);
             Camera.main.GetComponent<ManagerScript>().shots_fired += 1;
@@ -140,7 +140,7 @@ public class PlayerScript : MonoBehaviour {
         if(weapon_state == "machine_gun"){
             shoot_light.SetActive(true);
 
-            GameObject sl = Instantiate(shoot_line, transform.position, transform.rotation) as GameObject;
+            GameObject sl = Instantiate(shoot_line, transform.position, transform.rotation);
             sl.transform.parent = gameObject.transform;
             sl.GetComponent<AudioSource>().pitch = Random.Range(1.1f, 1.35f);
             Camera.main.GetComponent<ManagerScript>().shots_fired += 1;
@@ -157,18 +157,18 @@ public class PlayerScript : MonoBehaviour {
             shoot_light.SetActive(true);
             Camera.main.GetComponent<ManagerScript>().shots_fired += 1;
 
-            GameObject g_bmb = Instantiate(grenade_bomb, transform.position, transform.rotation) as GameObject;
+            GameObject g_bmb = Instantiate(grenade_bomb, transform.position, transform.rotation);
             g_bmb.GetComponent<Rigidbody2D>().AddForce(transform.TransformDirection(Vector3.up) * 250);
         }
 
         if(weapon_state == "shotgun"){
             shoot_light.SetActive(true);
 
-            GameObject sl = Instantiate(shoot_line, transform.position, transform.rotation) as GameObject;
-            GameObject sl1 = Instantiate(shoot_line, transform.position, transform.rotation * Quaternion.Euler(0f, 0f, Random.Range(-30, 30))) as GameObject;
-            GameObject sl2 = Instantiate(shoot_line, transform.position, transform.rotation * Quaternion.Euler(0f, 0f, Random.Range(-30, 30))) as GameObject;
-            GameObject sl3 = Instantiate(shoot_line, transform.position, transform.rotation * Quaternion.Euler(0f, 0f, Random.Range(-30, 30))) as GameObject;
-            GameObject sl4 = Instantiate(shoot_line, transform.position, transform.rotation * Quaternion.Euler(0f, 0f, Random.Range(-30, 30))) as GameObject;
+            GameObject sl = Instantiate(shoot_line, transform.position, transform.rotation);
+            GameObject sl1 = Instantiate(shoot_line, transform.position, transform.rotation * Quaternion.Euler(0f, 0f, Random.Range(-30, 30)));
+            GameObject sl2 = Instantiate(shoot_line, transform.position, transform.rotation * Quaternion.Euler(0f, 0f, Random.Range(-30, 30)));
+            GameObject sl3 = Instantiate(shoot_line, transform.position, transform.rotation * Quaternion.Euler(0f, 0f, Random.Range(-30, 30)));
+            GameObject sl4 = Instantiate(shoot_line, transform.position, transform.rotation * Quaternion.Euler(0f, 0f, Random.Range(-30, 30)));
             sl.transform.parent = gameObject.transform;
             sl.GetComponent<AudioSource>().pitch = Random.Range(1.1f, 1.35f);
             sl1.transform.parent = gameObject.transform;
