@@ -38,10 +38,10 @@ public class ZombieScript : MonoBehaviour
         if(collision.gameObject.tag =="bad" && !dead)
         {
             dead = true;
-            var z = Instantiate(zombie_blood, transform.position, transform.rotation);
+            var bl = Instantiate(zombie_blood, transform.position, transform.rotation);
             // Parenting the blood under the player's container keeps it with the other level
             // objects after this zombie is destroyed.
-            z.transform.parent = player.GetComponent<PlayerScript>().stuff.transform;
+            bl.transform.parent = player.GetComponent<PlayerScript>().stuff.transform;
             Destroy(this.gameObject);
             // Destroy takes effect at the end of the frame, so calling AddKill after it still runs
             // and still counts the kill.
@@ -59,12 +59,12 @@ public class ZombieScript : MonoBehaviour
     {
         if (dead) return;
         dead = true;
-        var z = Instantiate(zombie_blood, transform.position, transform.rotation);
+        var bl = Instantiate(zombie_blood, transform.position, transform.rotation);
         // The null check only guards the parenting; the blood and the kill count still happen
         // without a player.
         if (player != null)
         {
-            z.transform.parent = player.GetComponent<PlayerScript>().stuff.transform;
+            bl.transform.parent = player.GetComponent<PlayerScript>().stuff.transform;
         }
         AddKill();
         Destroy(this.gameObject);
@@ -100,7 +100,6 @@ public class ZombieScript : MonoBehaviour
         // Atan2 gives the angle to the player around the z axis; a player straight above gives 90
         // degrees.
         float angle = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg;
-        Quaternion q = Quaternion.AngleAxis(angle, Vector3.forward);
-        transform.rotation = q;
+        transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
     }
 }
