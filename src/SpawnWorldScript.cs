@@ -127,8 +127,8 @@ public class SpawnWorldScript : MonoBehaviour
             // -15 to 14.
             for(int i=0; i<10; i++)
             {
-                var isort = Instantiate(zombie, new Vector3(Random.Range(-15, 15), -5.5f, 0), transform.rotation);
-                isort.transform.parent = stuff.transform;
+                var sz = Instantiate(zombie, new Vector3(Random.Range(-15, 15), -5.5f, 0), transform.rotation);
+                sz.transform.parent = stuff.transform;
             }
         }
         // Added on every call whatever c and z rolled, so a steady stream of zombies keeps coming.
