@@ -66,7 +66,7 @@ public class ManagerScript : MonoBehaviour {
     game_panel.SetActive(false);
 
     // count time
-    final_time_string = (Mathf.FloorToInt(time / 60.0f) + ":" + (Mathf.FloorToInt(time / 10.0f) - Mathf.FloorToInt(time / 60.0f) * 6) + (Mathf.FloorToInt(time) - Mathf.FloorToInt(time / 10.0f) * 10)).ToString();
+    final_time_string = Mathf.FloorToInt(time / 60.0f) + ":" + (Mathf.FloorToInt(time / 10.0f) - Mathf.FloorToInt(time / 60.0f) * 6) + (Mathf.FloorToInt(time) - Mathf.FloorToInt(time / 10.0f) * 10);
 
     // update texts
     final_time_text.text = final_time_string;
