@@ -15,7 +15,6 @@ public class PlayerTests : SceneTest
 
         Touch((100, 100, Began));
         Touch((100, 300, Moved));
-        Touch((100, 300, Moved));
         Assert.Equal((0f, 32f), (stick.input_dir.x, stick.input_dir.y));
         Assert.Equal(32f, stick.stick.GetComponent<RectTransform>().anchoredPosition.y);
 
